@@ -53,8 +53,9 @@ public static class Program
 
     static string Status()
     {
-        string status = SceneManager.GetActiveScene().name + " t=" + Time.timeSinceLevelLoad.ToString("F2", CultureInfo.InvariantCulture);
-        if (SceneManager.GetActiveScene().name != "Game") return status;
+        string scene = SceneManager.GetActiveScene().name;
+        string status = scene + " t=" + Time.timeSinceLevelLoad.ToString("F2", CultureInfo.InvariantCulture);
+        if (scene != "Game") return status;
         Transform player = Object.FindObjectOfType<Player>().transform;
         CameraMove camera = Object.FindObjectOfType<CameraMove>();
         return status + " player=" + player.position + " heading=" + camera.GetDirection() + " rotation=" + camera.transform.eulerAngles
