@@ -7,7 +7,7 @@ public class Number : MonoBehaviour
     GameObject UnderBlock;
     RaycastHit UnderBlockInfo;
 
-    float timeee = 0;
+    float elapsedTime = 0;
     void Start()
     {
         
@@ -25,10 +25,10 @@ public class Number : MonoBehaviour
             this.transform.position -= new Vector3(0, 0.99f, 0.0f);
         }
 
-        timeee += Time.deltaTime;
+        elapsedTime += Time.deltaTime;
 
         // The marker removes itself after 7.8 seconds.
-        if(timeee >= 7.8f)
+        if(elapsedTime >= 7.8f)
         {
             Destroy(gameObject);
         }
