@@ -7,7 +7,7 @@ public class Player : MonoBehaviour
     private readonly Vector3 Gravity = new Vector3(0.0f, -3, 0.0f);
 
     float Interval = 0;
-    Vector3 Beforetransform = new Vector3(0, 0, 0);
+    Vector3 BeforePosition = new Vector3(0, 0, 0);
 
     float Beforey;
 
@@ -68,7 +68,7 @@ public class Player : MonoBehaviour
     {
         this.transform.position += new Vector3(0, 1, 0);
         if (!move) { move = true; }
-        else this.transform.position = Beforetransform;
+        else this.transform.position = BeforePosition;
 
         if(collider.tag == "Enemy")
         {
@@ -170,7 +170,7 @@ public class Player : MonoBehaviour
             Interval = 0;
 
             // Stores the start position so OnTriggerEnter can put the player back.
-            Beforetransform = this.transform.position;
+            BeforePosition = this.transform.position;
             direction = (CameraMove.Direction)n;
 
             if (direction == CameraMove.Direction.North)
