@@ -91,9 +91,9 @@ public class Player : MonoBehaviour
                     bool end = false;
                     // Starts the ray 0.1 above the player so it cannot begin inside the ground
                     // underneath.
-                    Physics.Raycast(new Ray(this.transform.position + new Vector3(0, 0.1f, 0), Gravity), out RaycastHit a);
+                    Physics.Raycast(new Ray(this.transform.position + new Vector3(0, 0.1f, 0), Gravity), out RaycastHit ground);
 
-                    AllBlock[i] = a.collider.gameObject;
+                    AllBlock[i] = ground.collider.gameObject;
                     if (AllBlock[i].tag=="Floor") {
                         end = true;
                         AllBlock[i] = null;
@@ -128,10 +128,10 @@ public class Player : MonoBehaviour
             }
             audioSource.PlayOneShot(sound2);
 
-            Physics.Raycast(new Ray(this.transform.position + new Vector3(0, 0.1f, 0), Gravity), out RaycastHit a);
+            Physics.Raycast(new Ray(this.transform.position + new Vector3(0, 0.1f, 0), Gravity), out RaycastHit ground);
             // After blocks are cleared the player drops onto whatever is below, half a unit above
             // the hit point.
-            transform.position += new Vector3(0, a.point.y - this.transform.position.y + 0.5f, 0);
+            transform.position += new Vector3(0, ground.point.y - this.transform.position.y + 0.5f, 0);
         }
         
         
