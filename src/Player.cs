@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class Player : MonoBehaviour
 {
@@ -56,7 +57,7 @@ public class Player : MonoBehaviour
         // Reaching height 20 loads the win scene.
         if (this.transform.position.y >= 20)
         {
-            UnityEngine.SceneManagement.SceneManager.LoadScene("GameClear");
+            SceneManager.LoadScene("GameClear");
         }
     }
 
@@ -72,7 +73,7 @@ public class Player : MonoBehaviour
 
         if(collider.tag == "Enemy")
         {
-            UnityEngine.SceneManagement.SceneManager.LoadScene("GameOver");
+            SceneManager.LoadScene("GameOver");
         }
     }
 
