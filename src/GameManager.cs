@@ -26,46 +26,46 @@ public class GameManager : MonoBehaviour
     {
         if(gs == GameState.Title)
         {
-            TitleUpdata();
+            TitleUpdate();
         }
         else if (gs == GameState.Game)
         {
-            GameUpdata();
+            GameUpdate();
         }
         else if (gs == GameState.GameOver)
         {
-            GameOverUpdata();
+            GameOverUpdate();
         }
         else if (gs == GameState.GameClear)
         {
-            GameClearUpdata();
+            GameClearUpdate();
         }
     }
 
     /// <summary>
-    /// Switches to GameOver, which runs GameOverUpdata from the next frame.
+    /// Switches to GameOver, which runs GameOverUpdate from the next frame.
     /// </summary>
     public void ChengeGameOver()
     {
         gs = GameState.GameOver;
     }
 
-    void TitleUpdata()
+    void TitleUpdate()
     {
         
     }
 
-    void GameUpdata()
+    void GameUpdate()
     {
         
     }
 
-    void GameOverUpdata()
+    void GameOverUpdate()
     {
         
     }
 
-    void GameClearUpdata()
+    void GameClearUpdate()
     {
         
     }
