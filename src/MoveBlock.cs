@@ -40,7 +40,7 @@ public class MoveBlock : MonoBehaviour
     {
         fallend = true;
         rb.isKinematic = true;
-        rb.velocity = new Vector3(0, 0, 0);
+        rb.velocity = Stop;
         this.transform.GetChild(0).tag = "Untagged";
     }
 
